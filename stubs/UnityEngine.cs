@@ -1,6 +1,5 @@
-// A plain stand-in for the Unity engine, not the engine: only the types and members that the game's
-// scripts call, plus the few that the host's part (example and tests) uses to build and drive a scene.
-// It renders nothing; its math, input, raycasts and simple physics do the real work.
+// A plain stand-in for the Unity engine, not the engine: the members that the scripts call and the
+// few that the host's part (example, tests) needs to build and drive a scene. It renders nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,8 +7,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public class SerializeField : Attribute { }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     public enum KeyCode { None, Space, A, D, LeftArrow, RightArrow, LeftShift }
 
@@ -32,9 +31,8 @@ namespace UnityEngine
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             float dx = target.x - current.x, dy = target.y - current.y, dz = target.z - current.z;
-            float distance = MathF.Sqrt(dx * dx + dy * dy + dz * dz);
-            if (distance <= maxDistanceDelta || distance == 0) return target;
-            float step = maxDistanceDelta / distance;
+            float distance = MathF.Sqrt(dx * dx + dy * dy + dz * dz), step = maxDistanceDelta / distance;
+            if (distance <= maxDistanceDelta) return target;
             return new Vector3(current.x + dx * step, current.y + dy * step, current.z + dz * step);
         }
     }
@@ -47,12 +45,10 @@ namespace UnityEngine
         static float Wrap(float angle) => (angle % 360 + 360) % 360;
     }
 
+    /// <summary>Only passed to DrawRay, which draws nothing.</summary>
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
-        public static Color red => new Color(1, 0, 0);
-        public static Color green => new Color(0, 1, 0);
+        public static Color red, green;
     }
 
     public record struct Vector3Int(int x, int y, int z);
@@ -77,7 +73,6 @@ namespace UnityEngine
             MathF.Abs(target - current) <= maxDelta ? target : current + MathF.Sign(target - current) * maxDelta;
     }
 
-    /// <summary>Set by the host for each frame.</summary>
     public static class Time
     {
         public static float deltaTime = 0.02f, fixedDeltaTime = 0.02f;
@@ -93,12 +88,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
         public static bool GetMouseButton(int button) => mouseButtonsHeld[button];
 
-        /// <summary>Unity's default input settings: A or LeftArrow give -1, D or RightArrow +1.</summary>
-        public static float GetAxisRaw(string axisName)
-        {
-            if (axisName != "Horizontal") throw new ArgumentException("Input Axis " + axisName + " is not setup");
-            return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0);
-        }
+        /// <summary>"Horizontal" as Unity's default input settings map it.</summary>
+        public static float GetAxisRaw(string axisName) =>
+            (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0);
     }
 
     public static class Debug
@@ -131,7 +123,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        /// <summary>Calls the named method, private ones too, on every script of this object.</summary>
+        /// <summary>Calls the named method, private too, on each component.</summary>
         public void SendMessage(string methodName)
         {
             foreach (Component component in components)
@@ -182,7 +174,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> stateNames = new();
         public float speed = 1;
-        /// <summary>The name of the state last played, for the host to read.</summary>
         public string stateName;
 
         public static int StringToHash(string name)
@@ -192,7 +183,11 @@ namespace UnityEngine
             return hash;
         }
 
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) => stateName = stateNames[stateHashName];
+        /// <summary>Like Unity, leaves the state as it is when no state has that hash.</summary>
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer)
+        {
+            if (stateNames.TryGetValue(stateHashName, out string name)) stateName = name;
+        }
     }
 
     public class SpriteRenderer : Component
@@ -218,11 +213,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
-
         static IEnumerable<T> All<T>() => GameObject.scene.Select(o => o.GetComponent<T>()).Where(c => c != null);
 
-        /// <summary>The nearest box whose object's layer is in the mask and that the ray reaches within distance.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             RaycastHit2D hit = default;
@@ -251,30 +243,29 @@ namespace UnityEngine
             return enter <= exit;
         }
 
-        /// <summary>One physics step: gravity on each body, its object moved by its velocity, and landing
-        /// on top of a box that it falls onto.</summary>
+        /// <summary>Gravity, motion, and landing on top of a box, for bodies that carry a box collider.</summary>
         public static void Simulate(float step)
         {
             foreach (Rigidbody2D body in All<Rigidbody2D>())
             {
-                body.velocity = new Vector2(body.velocity.x + gravity.x * step, body.velocity.y + gravity.y * step);
-                Transform t = body.transform;
                 BoxCollider2D own = body.GetComponent<BoxCollider2D>();
-                float bottomBefore = own == null ? 0 : own.bounds.center.y - own.bounds.extents.y;
-                t.Translate(body.velocity * step);
-                if (own == null || body.velocity.y > 0) continue;
-                foreach (BoxCollider2D box in All<BoxCollider2D>().Where(b => b != own))
+                float bottomBefore = Bottom(own);
+                body.velocity.y -= 9.81f * step;
+                body.transform.Translate(body.velocity * step);
+                foreach (BoxCollider2D box in All<BoxCollider2D>())
                 {
-                    Bounds b = box.bounds, o = own.bounds;
-                    float top = b.center.y + b.extents.y, bottom = o.center.y - o.extents.y;
-                    if (MathF.Abs(o.center.x - b.center.x) < o.extents.x + b.extents.x && bottom < top && bottomBefore >= top - 0.001f)
+                    float top = box.bounds.center.y + box.bounds.extents.y;
+                    if (box != own && body.velocity.y <= 0 && bottomBefore >= top - 0.001f && Bottom(own) < top
+                        && MathF.Abs(own.bounds.center.x - box.bounds.center.x) < own.bounds.extents.x + box.bounds.extents.x)
                     {
-                        t.Translate(new Vector3(0, top - bottom));
-                        body.velocity = new Vector2(body.velocity.x, 0);
+                        body.transform.Translate(new Vector3(0, top - Bottom(own)));
+                        body.velocity.y = 0;
                     }
                 }
             }
         }
+
+        static float Bottom(BoxCollider2D box) => box.bounds.center.y - box.bounds.extents.y;
     }
 }
 
@@ -293,11 +284,7 @@ namespace UnityEngine.Tilemaps
         public Vector3Int WorldToCell(Vector3 position) => new((int)MathF.Floor(position.x), (int)MathF.Floor(position.y), (int)MathF.Floor(position.z));
         public TileBase GetTile(Vector3Int position) => tiles.GetValueOrDefault(position);
 
-        public void SetTile(Vector3Int position, TileBase tile)
-        {
-            if (tile == null) tiles.Remove(position);
-            else tiles[position] = tile;
-        }
+        public void SetTile(Vector3Int position, TileBase tile) => tiles[position] = tile;
     }
 }
 
