@@ -20,7 +20,7 @@ public class CameraScript : MonoBehaviour
     {
         // Treats the screen as 40 pixel-art units tall; e.g. a 720-pixel-high view gives 18 screen
         // pixels per unit.
-        pixelSize = (int)mainCam.pixelHeight / 40;
+        pixelSize = mainCam.pixelHeight / 40;
 
         // C# remainder keeps the sign of the dividend, so -2.3 % 1 is -0.3; the branches below
         // round toward zero for both signs.
