@@ -296,26 +296,26 @@ public class PlayerScript : MonoBehaviour
 
     private bool IsGrounded() { 
         //utilizar el boxcollider2d
-        RaycastHit2D hitCenter = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
+        RaycastHit2D hit = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
         Debug.DrawRay(new Vector3(bc2D.bounds.center.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down * extendRayCast, Color.red);
 
-        if (hitCenter.collider == null)
+        if (hit.collider == null)
         {
-            hitCenter = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x - bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
+            hit = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x - bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
             Debug.DrawRay(new Vector3(bc2D.bounds.center.x - bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down * extendRayCast, Color.green);
 
 
         }
 
-        if (hitCenter.collider == null)
+        if (hit.collider == null)
         {
-            hitCenter = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x + bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
+            hit = Physics2D.Raycast(new Vector2(bc2D.bounds.center.x + bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down, extendRayCast, layerForJump);
             Debug.DrawRay(new Vector3(bc2D.bounds.center.x + bc2D.bounds.extents.x, bc2D.bounds.center.y - bc2D.bounds.extents.y), Vector2.down * extendRayCast, Color.green);
 
 
         }
 
-        return hitCenter.collider != null;
+        return hit.collider != null;
     }
 
     public void reposition() {
